@@ -1,0 +1,1 @@
+<%@ Page language="c#" Inherits="renrato.alroto.LT.aoflthItem" AutoEventWireup="false" %>
