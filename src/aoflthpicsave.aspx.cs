@@ -76,13 +76,14 @@ namespace renrato.alroto.LT {
 				Response.Write("本單據已被刪除!");
 				Response.End();
 			}else{
+				PicType1=dr["pictype1"].ToString(); PicName1=dr["picname1"].ToString(); PicType2=dr["pictype2"].ToString(); PicName2=dr["picname2"].ToString();
 				if (subpic2.Length> 0){
 					picname2_temp=dr["seqno"].ToString()+filetype2;
 					if (fexist1.Equals(picname2_temp) || filetype1.Equals(filetype2))
 						picname2_temp=dr["seqno"].ToString()+"2"+filetype2;
 					HttpPostedFile myFile = Request.Files["file2"];  //取得文件對象myFile2
 					try{
-						myFile.SaveAs("\\\\"+(string)this.Session["SERVERNAME"]+"/ERPFILES/OF/LT/" + picname2_temp); //保存文件
+						myFile.SaveAs("\\\\"+(string)this.Session["SERVERNAME"]+"\\ERPFILES\\OF\\LT\\" + picname2_temp); //保存文件
 						PicType2 = myFile.ContentType;      //文件類型
 						PicName2 = picname2_temp;    //文件的摘要信息
 						errno2="9";

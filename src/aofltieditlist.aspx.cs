@@ -150,7 +150,7 @@ using renrato.Components.common;
 			try{
 				if(str.Trim().Length>0){
 					tempstr = Server.HtmlEncode(str);
-					tempstr = tempstr.Replace("\\n", "<br>");
+					tempstr = tempstr.Replace("\n", "<br>");
 					tempstr = tempstr.Replace(" ", "&nbsp;");
 				}
 			}catch{
