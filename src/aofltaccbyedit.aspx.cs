@@ -76,7 +76,8 @@ namespace renrato.alroto.LT {
                     }
                     dr.Close();
                 }
-            } catch {
+            } catch (SqlException ex) {
+                Response.Write(ex.Message);
             } finally {
                 SqlHelper.EndCommand(cmd1);
             }

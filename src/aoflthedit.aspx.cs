@@ -33,6 +33,7 @@ using renrato.Components.common;
             System.Data.SqlClient.SqlCommand command = com.midarex.elvavan.DataAccessLayer.SqlHelper.GetCommand1((string)this.Session["DBStr"]);
 
 			command.CommandText="select picsize,filesize from aofltrgt";
+            try{
             System.Data.SqlClient.SqlDataReader dr = command.ExecuteReader();
 			
 			if (dr.Read()){
@@ -40,7 +41,9 @@ using renrato.Components.common;
 				filesize=Convert.ToInt32(dr["filesize"]);
 			}
 			dr.Close();
+			}finally{
 			com.midarex.elvavan.DataAccessLayer.SqlHelper.EndCommand(command);
+			}
        
 		}
 

@@ -83,6 +83,9 @@ namespace renrato.alroto.LT {
 						picname2_temp=dr["seqno"].ToString()+"2"+filetype2;
 					HttpPostedFile myFile = Request.Files["file2"];  //取得文件對象myFile2
 					try{
+						if(filetype2.IndexOfAny(new char[]{'/','\\'})>=0) {
+							throw new Exception("File type error!");
+						}
 						myFile.SaveAs("\\\\"+(string)this.Session["SERVERNAME"]+"\\ERPFILES\\OF\\LT\\" + picname2_temp); //保存文件
 						PicType2 = myFile.ContentType;      //文件類型
 						PicName2 = picname2_temp;    //文件的摘要信息
@@ -130,7 +133,10 @@ namespace renrato.alroto.LT {
 
 
 
-			}catch{}finally{
+			}catch(SqlException ex){
+				Response.Write("ex2 ="+ex.Message);
+				errno1=""; errno2="";
+			}finally{
                 com.midarex.elvavan.DataAccessLayer.SqlHelper.EndCommand(cmd2);
             }
 
@@ -139,7 +145,7 @@ namespace renrato.alroto.LT {
 		void delFile(string pathname){
 			try{
 				string fpath ="\\\\"+(string)this.Session["SERVERNAME"]+"\\ERPFILES\\OF\\LT\\"+pathname;
-				if(System.IO.File.Exists(fpath))
+				if(pathname.IndexOfAny(new char[]{'/','\\'})<0 && System.IO.File.Exists(fpath))
 					System.IO.File.Delete(fpath);
 			}catch{}
 		}

@@ -84,7 +84,7 @@ using renrato.Components.common;
 
 
 		protected string checkMail(object obj){
-			string email=obj.ToString().Trim();
+			string email=Server.HtmlEncode(obj.ToString().Trim());
 			if(email.Length>0)
 				return "<a href='mailto:"+email+"'>"+email+"</a>";
 			else return "";
@@ -101,8 +101,8 @@ using renrato.Components.common;
 		}
 		
 		protected string loadpic1(string seqno, string picname1){
-            string rs = "<tr align='center'><td width='2%' bordercolor='#ffffff'></td><td width='96%' bordercolor='#ffffff'><a href='aofltdownload.aspx?FileName=" + picname1 + "&Path=OF\\LT' target='_Blank'><img border='0' src='aofltdownload.aspx?FileName=" +
-                picname1 + "&Path=OF\\LT'></a></td><td width='2%' bordercolor='#ffffff'></td></tr>";
+            string rs = "<tr align='center'><td width='2%' bordercolor='#ffffff'></td><td width='96%' bordercolor='#ffffff'><a href='aofltdownload.aspx?FileName=" + Server.UrlEncode(picname1) + "&Path=OF\\LT' target='_Blank'><img border='0' src='aofltdownload.aspx?FileName=" +
+                Server.UrlEncode(picname1) + "&Path=OF\\LT'></a></td><td width='2%' bordercolor='#ffffff'></td></tr>";
 			return rs;
 		}
 
@@ -134,11 +134,12 @@ using renrato.Components.common;
 		protected string checkPicname2(object obj, object objseqno){
 			string picpath=obj.ToString().Trim();
 			string seqno = objseqno.ToString().Trim();
+			string jspath = Server.HtmlEncode(HttpUtility.JavaScriptStringEncode(picpath));
 			if(picpath.Length>0)
 				return "<tr style='color:red'><td bordercolor='#ffffff'></td><td bordercolor='#ffffff' align='right'>"+
 					"<span style='background-color:#e9e9e9;height:24'><span style='position:relative;top:5'>"+
-					"【Download】<a href='#download' onclick=\"downloadfile('"+seqno+"','"+picpath+"','no')\""+
-					"oncontextmenu=\"downloadfile('"+seqno+"','"+picpath+"','yes')\">"+picpath+"</a>&nbsp;&nbsp;</span></span>"+
+					"【Download】<a href='#download' onclick=\"downloadfile('"+seqno+"','"+jspath+"','no')\""+
+					"oncontextmenu=\"downloadfile('"+seqno+"','"+jspath+"','yes')\">"+Server.HtmlEncode(picpath)+"</a>&nbsp;&nbsp;</span></span>"+
 					"<span style='width:60'></span>"+
 					"<p></td><td bordercolor='#ffffff'></td></tr>"; 
 			else  return "";

@@ -155,16 +155,19 @@ public class LTTests
     [Fact]
     public async Task ThreadPageShowsPostVotesAndRepliesTenToAPage()
     {
-        await Save("lt_lt_reg", "<leditmode>1</leditmode><userno>U004</userno><username>Di</username><email>di@example.org</email>");
+        await Save("lt_lt_reg", "<leditmode>1</leditmode><userno>U004</userno><username>Di</username><email>d'arcy@example.org</email>");
         var ltno = await NewThread(NewTopic(), "paged");
         var first = await Save("lt_lt_do", $"<leditmode>1</leditmode><ltno>{ltno}</ltno><ltidesc>[b]bold[/b]\nnext</ltidesc><userno>U004</userno><votenum>4</votenum>");
         await Save("lt_lt_do", $"<leditmode>2</leditmode><seqno>{first}</seqno><ltno>{ltno}</ltno><ltidesc>[b]bold[/b]\nnext</ltidesc><userno>U005</userno><votenum>1</votenum>");
         for (var i = 2; i <= 11; i++)
             await Save("lt_lt_do", $"<leditmode>1</leditmode><ltno>{ltno}</ltno><ltidesc>reply{i}</ltidesc><userno>U001</userno><votenum>0</votenum>");
+        await Post("aoflthpicsave.aspx", new() { ["flag"] = "2", ["subltno"] = first, ["subpic2"] = "notes.it's", ["filetype2"] = ".it's" }, ("file2", "notes.it's", "x"));
 
         var page = await Get("aofltieditlist.aspx?ltno=" + ltno);
         Assert.Contains("<b>bold</b><br>next", page);
-        Assert.Contains("<a href='mailto:di@example.org'>", page);
+        Assert.Contains("<a href='mailto:d&#39;arcy@example.org'>", page);
+        Assert.Contains(first + ".it&#39;s</a>", page);
+        Assert.DoesNotContain(first + ".it's", page);
         Assert.Matches("Edited on \\d{4}-\\d\\d-\\d\\d by U005", page);
         Assert.Contains("votesum\">5<", page);
         Assert.Contains("Pages: 2", page);
