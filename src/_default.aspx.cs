@@ -17,8 +17,8 @@ namespace renrato.alroto.LT {
             {
                 Session["CURSYS"] = syscode;
             }
-            string cursys = Request.QueryString["pcurmodu"];
-            Session["CURMODU"] = cursys;
+            string curmodu = Request.QueryString["pcurmodu"];
+            Session["CURMODU"] = curmodu;
 
             Session["CURSECT"] = "";
             Session["CURFUNC1"] = "";

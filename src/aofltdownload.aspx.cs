@@ -37,10 +37,10 @@ namespace renrato.alroto.LT
 
 				MyFileStream = new FileStream(fullPath, FileMode.Open); 
 
-				byte[] pdfBuffer = new byte[MyFileStream.Length]; 
-				MyFileStream.Read(pdfBuffer, 0, (int)MyFileStream.Length);   
+				byte[] fileBuffer = new byte[MyFileStream.Length]; 
+				MyFileStream.Read(fileBuffer, 0, (int)MyFileStream.Length);   
 
-				Response.BinaryWrite(pdfBuffer);  
+				Response.BinaryWrite(fileBuffer);  
 			} 
 			catch (Exception Exc) 
 			{ 
