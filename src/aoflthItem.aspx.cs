@@ -19,7 +19,7 @@ namespace renrato.alroto.LT {
             if (winno == "lt_lt_do")
                 rsxml = VaofLTxml.GetItemlist(userno, ltno, DBStr);
             else if (winno == "lt_lt_set")
-                rsxml = VaofLTxml.GetItem(userno.Trim(), ltno.Trim(), (string)Session["DBStr"]);
+                rsxml = VaofLTxml.GetItem(userno.Trim(), ltno.Trim(), DBStr);
             else if (winno == "lt_lt_rep")
                 rsxml = VaofLTxml.GetItemRep(seqno, DBStr);
             else if (winno == "lt_lt_reg")

@@ -30,7 +30,7 @@ using renrato.Components.common;
 			Page_Load();
 			LoadLanguageTags("LT");
 
-            System.Data.SqlClient.SqlCommand command = com.midarex.elvavan.DataAccessLayer.SqlHelper.GetCommand1((string)this.Session["DBStr"]);
+            System.Data.SqlClient.SqlCommand command = com.midarex.elvavan.DataAccessLayer.SqlHelper.GetCommand1(DBStr);
 
 			command.CommandText="select picsize,filesize from aofltrgt";
             try{

@@ -51,7 +51,7 @@ namespace renrato.alroto.LT {
 				tablename="aoflti";
 				snoname="seqno";
 			}
-            SqlCommand cmd2 = SqlHelper.GetCommand1((string)this.Session["DBStr"]);
+            SqlCommand cmd2 = SqlHelper.GetCommand1(DBStr);
 			try{
 			
 
@@ -86,7 +86,7 @@ namespace renrato.alroto.LT {
 						if(filetype2.IndexOfAny(new char[]{'/','\\'})>=0) {
 							throw new Exception("File type error!");
 						}
-						myFile.SaveAs("\\\\"+(string)this.Session["SERVERNAME"]+"\\ERPFILES\\OF\\LT\\" + picname2_temp); //保存文件
+						myFile.SaveAs("\\\\"+this.Session["SERVERNAME"]+"\\ERPFILES\\OF\\LT\\" + picname2_temp); //保存文件
 						PicType2 = myFile.ContentType;      //文件類型
 						PicName2 = picname2_temp;    //文件的摘要信息
 						errno2="9";
@@ -109,7 +109,7 @@ namespace renrato.alroto.LT {
 						}
 						
 
-						myFile.SaveAs("\\\\"+(string)this.Session["SERVERNAME"]+"\\ERPFILES\\OF\\LT\\" + picname1_temp); //保存文件
+						myFile.SaveAs("\\\\"+this.Session["SERVERNAME"]+"\\ERPFILES\\OF\\LT\\" + picname1_temp); //保存文件
 						PicType1 = myFile.ContentType;      //文件類型
 						PicName1 = picname1_temp;    //文件的摘要信息
 						errno1="9";
@@ -144,7 +144,7 @@ namespace renrato.alroto.LT {
 
 		void delFile(string pathname){
 			try{
-				string fpath ="\\\\"+(string)this.Session["SERVERNAME"]+"\\ERPFILES\\OF\\LT\\"+pathname;
+				string fpath ="\\\\"+this.Session["SERVERNAME"]+"\\ERPFILES\\OF\\LT\\"+pathname;
 				if(pathname.IndexOfAny(new char[]{'/','\\'})<0 && System.IO.File.Exists(fpath))
 					System.IO.File.Delete(fpath);
 			}catch{}

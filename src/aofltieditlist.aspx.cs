@@ -55,7 +55,7 @@ using renrato.Components.common;
 			pageno="1";
 
 			if(!IsPostBack){
-                ds = SqlHelper.ExecuteDataset((string)this.Session["DBStr"], CommandType.Text, "select * from aoflti_v where ltno=@ltno order by createdt", new SqlParameter[] { new SqlParameter("@ltno", ltno ?? "") });
+                ds = SqlHelper.ExecuteDataset(DBStr, CommandType.Text, "select * from aoflti_v where ltno=@ltno order by createdt", new SqlParameter[] { new SqlParameter("@ltno", ltno ?? "") });
             
 				int total=ds.Tables[0].Rows.Count;
 				if((total%10)>0)
@@ -69,7 +69,7 @@ using renrato.Components.common;
 
 		protected void LTGrid_Change(Object sender,DataGridPageChangedEventArgs e)
 		{
-            ds = SqlHelper.ExecuteDataset((string)this.Session["DBStr"], CommandType.Text, "select * from aoflti_v where ltno=@ltno order by createdt", new SqlParameter[] { new SqlParameter("@ltno", ltno ?? "") });
+            ds = SqlHelper.ExecuteDataset(DBStr, CommandType.Text, "select * from aoflti_v where ltno=@ltno order by createdt", new SqlParameter[] { new SqlParameter("@ltno", ltno ?? "") });
             int total = ds.Tables[0].Rows.Count;
 			if((total%10)>0)
 				pageCount=(total/10)+1;
