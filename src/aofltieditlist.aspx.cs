@@ -58,10 +58,10 @@ using renrato.Components.common;
                 ds = SqlHelper.ExecuteDataset(DBStr, CommandType.Text, "select * from aoflti_v where ltno=@ltno order by createdt", new SqlParameter[] { new SqlParameter("@ltno", ltno ?? "") });
             
 				int total=ds.Tables[0].Rows.Count;
-				if((total%10)>0)
-					pageCount=(total/10)+1;
+				if((total%LTGrid.PageSize)>0)
+					pageCount=(total/LTGrid.PageSize)+1;
 				else	
-					pageCount=total/10;
+					pageCount=total/LTGrid.PageSize;
                 LTGrid.DataSource = ds;
 				LTGrid.DataBind();
 			}
@@ -71,10 +71,10 @@ using renrato.Components.common;
 		{
             ds = SqlHelper.ExecuteDataset(DBStr, CommandType.Text, "select * from aoflti_v where ltno=@ltno order by createdt", new SqlParameter[] { new SqlParameter("@ltno", ltno ?? "") });
             int total = ds.Tables[0].Rows.Count;
-			if((total%10)>0)
-				pageCount=(total/10)+1;
+			if((total%LTGrid.PageSize)>0)
+				pageCount=(total/LTGrid.PageSize)+1;
 			else	
-				pageCount=total/10;
+				pageCount=total/LTGrid.PageSize;
 			LTGrid.CurrentPageIndex=e.NewPageIndex;
 			LTGrid.DataSource=ds;
 			LTGrid.DataBind();
