@@ -55,13 +55,13 @@ namespace renrato.alroto.LT {
                     }
                 }
                 if (leditmode=="3"){
-                    cmd1.CommandText=("delete aofltrgt");
+                    cmd1.CommandText="delete aofltrgt";
                     cmd1.ExecuteNonQuery();
                 }
             
             
                 if (leditmode !="") {
-                    cmd1.CommandText=("select * from aofltrgt");
+                    cmd1.CommandText="select * from aofltrgt";
                     leditmode="";
                     SqlDataReader dr = cmd1.ExecuteReader();
                     if (dr.Read()){

@@ -102,9 +102,8 @@ using renrato.Components.common;
 		
 		protected string loadpic1(string seqno, string picname1){
 			picname1 = Server.UrlEncode(picname1);
-            string rs = "<tr align='center'><td width='2%' bordercolor='#ffffff'></td><td width='96%' bordercolor='#ffffff'><a href='aofltdownload.aspx?FileName=" + picname1 + "&Path=OF\\LT' target='_Blank'><img border='0' src='aofltdownload.aspx?FileName=" +
+            return "<tr align='center'><td width='2%' bordercolor='#ffffff'></td><td width='96%' bordercolor='#ffffff'><a href='aofltdownload.aspx?FileName=" + picname1 + "&Path=OF\\LT' target='_Blank'><img border='0' src='aofltdownload.aspx?FileName=" +
                 picname1 + "&Path=OF\\LT'></a></td><td width='2%' bordercolor='#ffffff'></td></tr>";
-			return rs;
 		}
 
 		protected void getrsdata(){	
